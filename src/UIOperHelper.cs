@@ -264,6 +264,7 @@ public class UIOperHelper : MonoBehaviour {
     {
         List<OPERRet> ret = MJHelper.CurrOper;
         bool flgzhaHu = false;
+        int huidx = 0;
         if (ret.Count > 0)
         {
             for (int i = 0; i < ret.Count; i++)
@@ -280,6 +281,7 @@ public class UIOperHelper : MonoBehaviour {
                         zhaHuAni.gameObject.SetActiveRecursively(true);
                         StartCoroutine(playZhahuAni());
                         flgzhaHu = true;
+                        huidx = i;
                     }
                     break;
                 }
@@ -288,10 +290,9 @@ public class UIOperHelper : MonoBehaviour {
         Hide();
         if (flgzhaHu)
         {
-            // This assumes the false hu is the last entry in CurrOper and removes it from that
-            // shared list, so the remaining options are shown again.
-            int lastidx = ret.Count - 1;
-            ret.RemoveAt(lastidx);
+            // Removes the false hu entry from that shared list, so the remaining options are shown
+            // again.
+            ret.RemoveAt(huidx);
             if(ret.Count==0)
             {
                 if (flgSendGuo)
