@@ -46,7 +46,19 @@ public class PlayerHandsPai : PaiArr
         chiPai.Add((byte)(pai + 2));
         foreach (Majiang mj in GetComponentsInChildren<Majiang>())
         {
-            if (mj.Visible && (isChi ? chiPai.Remove(mj.PaiVal) : mj.PaiVal == pai))
+            if (!mj.Visible)
+            {
+                continue;
+            }
+            if (isChi)
+            {
+                // 每种牌只用一张
+                if (chiPai.Remove(mj.PaiVal))
+                {
+                    mj.Highlight = on;
+                }
+            }
+            else if (mj.PaiVal == pai)
             {
                 mj.Highlight = on;
             }

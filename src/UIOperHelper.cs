@@ -290,8 +290,8 @@ public class UIOperHelper : MonoBehaviour {
         Hide();
         if (flgzhaHu)
         {
-            // Removes the false hu entry from that shared list, so the remaining options are shown
-            // again.
+            // Removes the false hu entry from the shared CurrOper list, so the remaining options are
+            // shown again.
             ret.RemoveAt(huidx);
             if(ret.Count==0)
             {
