@@ -24,6 +24,12 @@ public class GameMsg : MonoBehaviour
         MessageLogic.event_MessageArrivaled += DealGameMsg;
 	}
 
+    // 场景销毁时取消订阅，重新加载的场景不会留下旧的处理者
+    void OnDestroy()
+    {
+        MessageLogic.event_MessageArrivaled -= DealGameMsg;
+    }
+
     // 处理游戏逻辑消息：消息cmd=4
     void DealGameMsg(MessageDate msg)
     {
@@ -176,12 +182,11 @@ public class GameMsg : MonoBehaviour
             {
                 byte temp;
                 int index0, index1;
-                // 100 random swaps; Range(1,100) yields 1..99, and % keeps each index inside the
-                // list, so any list size works.
+                // 100 random swaps of two indices, each anywhere in the list.
                 for (int i = 0; i < 100; ++i)
                 {
-                    index0 = UnityEngine.Random.Range(1, 100) % peiPaiGroupSize;
-                    index1 = UnityEngine.Random.Range(1, 100) % peiPaiGroupSize;
+                    index0 = UnityEngine.Random.Range(0, peiPaiGroupSize);
+                    index1 = UnityEngine.Random.Range(0, peiPaiGroupSize);
                     temp = peiPaiList[index0];
                     peiPaiList[index0] = peiPaiList[index1];
                     peiPaiList[index1] = temp;
@@ -402,7 +407,7 @@ public class GameMsg : MonoBehaviour
                     retsuan.jishu[huPlayer] = GameString.cnString.Sf_sfjs + ":" + sfjs.ToString();          // 算分基数
                     retsuan.defen[huPlayer] = hudeltaCoin.ToString();
                 }
-                retsuan.defenlong[huPlayer] = (long)Mathf.Abs(hudeltaCoin);                    // 改变的金币数量
+                retsuan.defenlong[huPlayer] = System.Math.Abs(hudeltaCoin);                    // 改变的金币数量
                 // 动画
                 retsuan.AddAniString(huPlayer, GameString.cnString.Sf_kaikou, kaikouCnt, 1);
                 retsuan.AddAniString(huPlayer, GameString.cnString.Sf_zfgang, zfgangCnt, 1);

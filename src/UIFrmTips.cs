@@ -45,6 +45,8 @@ public class UIFrmTips : MonoBehaviour {
         {
             lbTip.text = GameString.cnString.gametip_exitDesk;
         }
+        // An earlier tip's timer is stopped so that it does not hide this tip.
+        StopAllCoroutines();
         // Zero or negative time means the tip stays until HideTip is called.
         if (time > 0)
         {

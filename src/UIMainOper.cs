@@ -41,6 +41,12 @@ public class UIMainOper : MonoBehaviour {
         }
     }
 
+    // 场景销毁时取消订阅
+    void OnDestroy()
+    {
+        UIPad.initScreenEvents -= new InitScreen(UIPad_initScreenEvents);
+    }
+
     void UIPad_initScreenEvents(ScreenType stype)
     {
         switch (stype)

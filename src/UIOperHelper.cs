@@ -38,6 +38,14 @@ public class UIOperHelper : MonoBehaviour {
         Majiang.uipaiMouseOut += new paiEvents(Majiang_uipaiMouseOut);
         Hide();
 	}
+    // 场景销毁时取消订阅
+    void OnDestroy()
+    {
+        UIPad.initScreenEvents -= new InitScreen(UIPad_initScreenEvents);
+        Majiang.uipaiClick -= new paiEvents(Majiang_paiClick);
+        Majiang.uipaiMouseIn -= new paiEvents(Majiang_uipaiMouseIn);
+        Majiang.uipaiMouseOut -= new paiEvents(Majiang_uipaiMouseOut);
+    }
     void UIPad_initScreenEvents(ScreenType stype)
     {
         switch (stype)

@@ -261,6 +261,13 @@ public class UISuanfen : PaiArr
         MessageLogic.event_Score += MessageLogic_event_Score;
     }
 
+    // 场景销毁时取消订阅
+    void OnDestroy()
+    {
+        UIPad.initScreenEvents -= UIPad_initScreenEvents;
+        MessageLogic.event_Score -= MessageLogic_event_Score;
+    }
+
     void UIPad_initScreenEvents(ScreenType stype)
     {
         switch (stype)

@@ -74,5 +74,14 @@ public class NetworkTests : Table
         Assert.Null(Received());
         Send(10, "00 00 03 04 02 05 88 03 01 02 03");
         Assert.Equal("4_10:00", Received());
+
+        // GameMsg is destroyed, then loaded again: only a loaded one handles the message.
+        Object.Destroy(Scene.Find("GameMsg"), 0f);
+        Run(0.1f);
+        Send(10, "00 00 03 04 02 05 88 03 01 02 03");
+        Assert.Null(Received());
+        new GameObject("GameMsg").AddComponent<GameMsg>();
+        Send(10, "00 00 03 04 02 05 88 03 01 02 03");
+        Assert.Equal("4_10:00", Received());
     }
 }

@@ -88,6 +88,12 @@ public class TableTests : Table
         Scene.Find("sel4").SendMessage("OnClick");
         Assert.Equal("4_21:00 01 11 00", Received());
         Assert.False(Shown("OperSelect"));
+
+        // A destroyed bar no longer answers tile clicks.
+        Object.Destroy(Scene.Find("UIOperHelper"), 0f);
+        Run(0.1f);
+        Scene.Find("hand0").SendMessage("OnClick");
+        Assert.Null(Received());
     }
 
     [Fact]
