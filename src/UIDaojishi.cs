@@ -121,32 +121,32 @@ public class UIDaojishi : MonoBehaviour
         {
             // Type 1 is the chi/peng/gang/hu choice (passes), type 2 is the player's own discard,
             // and type 3 is the ready prompt.
-            if (oper == (byte)1)
+            if (oper == 1)
             {
                 UIOperHelper.Self.DaojishiOver();
                 GameRun.Self.playerHandsPai.FindPaiHuanyuan();
 
             }
-            else if (oper == (byte)2)
+            else if (oper == 2)
             {
                 GameRun.Self.DaojishiOver();
                 GameRun.Self.playerHandsPai.FindPaiHuanyuan();
             }
-            else if (oper == (byte)3)
+            else if (oper == 3)
             {
                 if (Desk.Players[0].State != 0)
                 {
                     //退出
                     if (Desk.DeskType == 0)
                     {
-                        MessageLogic.SendMsg_3_1((byte)2, 0, 0);
+                        MessageLogic.SendMsg_3_1(2, 0, 0);
                     }
                     else if (Desk.DeskType == 1)
                     {
                         if (Desk.Owner != Desk.Players[0].Uid)
                         {
-                            MessageLogic.SendMsg_3_1((byte)2, 0, 0);
-                            MessageLogic.SendMsg_2_11((byte)2, (int)Room.currRoomInfo.roomIndex, 0, (byte)0, (byte)0, (int)0);
+                            MessageLogic.SendMsg_3_1(2, 0, 0);
+                            MessageLogic.SendMsg_2_11(2, Room.currRoomInfo.roomIndex, 0, 0, 0, 0);
                         }
                     }
                 }

@@ -73,7 +73,7 @@ public class UIMainOper : MonoBehaviour {
     {
         if (MessageLogic.m_LoginState == 3)
         {
-            if (type == (byte)1)
+            if (type == 1)
             {
                 if (Desk.DeskType == 1)
                 {
@@ -86,7 +86,7 @@ public class UIMainOper : MonoBehaviour {
                 AllBtn[2].gameObject.SetActiveRecursively(false);
                 AllBtn[3].gameObject.SetActiveRecursively(false);
             }
-            else if (type == (byte)2)
+            else if (type == 2)
             {
                 if (Desk.DeskType == 1)
                 {
@@ -101,18 +101,18 @@ public class UIMainOper : MonoBehaviour {
                 // none, so only other players are forced out when it runs out.
                 if (Desk.DeskType == 0)
                 {
-                    UIDaojishi.Self.ShowOper((byte)3, 10);
+                    UIDaojishi.Self.ShowOper(3, 10);
                 }
                 else
                 {//体验场  只有非房主才自动
                     if (Desk.Owner != Desk.Players[0].Uid)
                     {
-                        UIDaojishi.Self.ShowOper((byte)3, 10);
+                        UIDaojishi.Self.ShowOper(3, 10);
                     }
                 }
                 
             }
-            else if (type == (byte)3)
+            else if (type == 3)
             {
                 AllBtn[0].gameObject.SetActiveRecursively(false);
                 AllBtn[1].gameObject.SetActiveRecursively(false);
@@ -148,7 +148,7 @@ public class UIMainOper : MonoBehaviour {
             // on a type 0 desk and the desk-quit pair on other desks.
             if (Desk.Players[0].State == 0)
             {
-                MessageLogic.SendMsg_3_1((byte)1, 0, 0);
+                MessageLogic.SendMsg_3_1(1, 0, 0);
             }
             else if (Desk.Players[0].State != 20)
             {
@@ -159,8 +159,8 @@ public class UIMainOper : MonoBehaviour {
                 else
                 {//只有体验场房主有解散桌子功能
 
-                    MessageLogic.SendMsg_3_1((byte)2, 0, 0);
-                    MessageLogic.SendMsg_2_11((byte)2, (int)Room.currRoomInfo.roomIndex, 0, (byte)0, (byte)0, (int)0);
+                    MessageLogic.SendMsg_3_1(2, 0, 0);
+                    MessageLogic.SendMsg_2_11(2, Room.currRoomInfo.roomIndex, 0, 0, 0, 0);
                 }
             }
         }
@@ -172,7 +172,7 @@ public class UIMainOper : MonoBehaviour {
         {
             if (Desk.Players[0].State == 0)
             {
-                MessageLogic.SendMsg_3_1((byte)1, 0, 0);
+                MessageLogic.SendMsg_3_1(1, 0, 0);
             }
             else if (Desk.Players[0].State != 20)
             {
@@ -190,19 +190,19 @@ public class UIMainOper : MonoBehaviour {
             if (Desk.Players[0].State != 0)
             {//离开桌子
                 // From a non-zero state, 3_1 is sent with 2 and then with 1, in that order.
-                MessageLogic.SendMsg_3_1((byte)2, 0, 0);
-                MessageLogic.SendMsg_3_1((byte)1, 0, 0);
+                MessageLogic.SendMsg_3_1(2, 0, 0);
+                MessageLogic.SendMsg_3_1(1, 0, 0);
             }
             else if (Desk.Players[0].State == 0)
             {
                 if (Desk.DeskType == 0)
                 {
-                    MessageLogic.SendMsg_3_1((byte)1, 0, 0);
+                    MessageLogic.SendMsg_3_1(1, 0, 0);
                 }
                 else
                 {
                     //体验场桌子退出
-                    MessageLogic.SendMsg_2_11((byte)2, (int)Room.currRoomInfo.roomIndex, 0, 0, 0, (int)0);
+                    MessageLogic.SendMsg_2_11(2, Room.currRoomInfo.roomIndex, 0, 0, 0, 0);
                 }
             }
 

@@ -173,7 +173,7 @@ public class UIOperHelper : MonoBehaviour {
             {
                 if (flgShow[i])
                 {
-                    OperBtns[i].localPosition = Offset * (float)idx++;
+                    OperBtns[i].localPosition = Offset * idx++;
                     OperBtns[i].gameObject.SetActiveRecursively(true);
                 }
             }
@@ -483,10 +483,10 @@ public class UIOperHelper : MonoBehaviour {
         float exptime = 1.5f;
         Vector3 begpos = new Vector3(-60, 40, 0);
         Vector3 endpos = new Vector3(-60, 250, 0);
-        Color bcol = (Color)new Color32((byte)255,(byte)177, (byte)0, (byte)255);
-        Color ecol = (Color)new Color32((byte)255, (byte)177, (byte)0, (byte)0);
-        Color bcol2 = (Color)new Color32((byte)255,(byte)27, (byte)0, (byte)255);
-        Color ecol2 = (Color)new Color32((byte)255, (byte)27, (byte)0, (byte)0);
+        Color bcol = new Color32(255, 177, 0, 255);
+        Color ecol = new Color32(255, 177, 0, 0);
+        Color bcol2 = new Color32(255, 27, 0, 255);
+        Color ecol2 = new Color32(255, 27, 0, 0);
         // Rises 210 units and fades both gradient colours to transparent over 1.5 seconds.
         while (passTime < exptime)
         {
