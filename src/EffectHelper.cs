@@ -25,7 +25,7 @@ public class EffectHelper : MonoBehaviour
             self = this;
         }
 
-        int i = 0;
+        int i = (int)EffectNameIndex.Dachu;
         // Only slot 0 is cloned and parked hidden here; it becomes the single last-discard marker
         // that ShowCurrDachu moves around, so the prefab asset itself is never reparented.
         prfEffect[i] = Instantiate(prfEffect[i]) as GameObject;
@@ -41,17 +41,17 @@ public class EffectHelper : MonoBehaviour
             case PaiOper.OPER_CHI_L:
             case PaiOper.OPER_CHI_M:
             case PaiOper.OPER_CHI_R:
-                index = 3;
+                index = (int)EffectNameIndex.Chi;
                 break;
             case PaiOper.OPER_PENG:
-                index = 4;
+                index = (int)EffectNameIndex.Peng;
                 break;
             case PaiOper.OPER_MGANG:
             case PaiOper.OPER_BGANG:
             case PaiOper.OPER_AGANG:
             case PaiOper.OPER_PIZI:
             case PaiOper.OPER_LAIZIG:
-                index = 5;
+                index = (int)EffectNameIndex.Gang;
                 break;
             case PaiOper.OPER_BUHUA:
                 break;
@@ -60,7 +60,7 @@ public class EffectHelper : MonoBehaviour
             case PaiOper.OPER_JIABEI:
                 break;
             case PaiOper.OPER_HU:
-                index = 6;
+                index = (int)EffectNameIndex.Hu;
                 break;
             case PaiOper.OPER_ZHAHU:
                 break;
@@ -85,7 +85,7 @@ public class EffectHelper : MonoBehaviour
     // 显示当前打出的牌
     public void ShowCurrDachu(Transform trans)
     {
-        int i = 0;
+        int i = (int)EffectNameIndex.Dachu;
 
         prfEffect[i].SetActiveRecursively(true);
         // Reparenting the one shared marker moves it off the previous tile, so at most one tile
@@ -99,7 +99,7 @@ public class EffectHelper : MonoBehaviour
     // 隐藏当前打出的牌
     public void HideCurrDachu()
     {
-        int i = 0;
+        int i = (int)EffectNameIndex.Dachu;
         prfEffect[i].SetActiveRecursively(false);       
     }
 
