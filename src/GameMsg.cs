@@ -172,10 +172,10 @@ public class GameMsg : MonoBehaviour
             peiPaiList.Add(msg.ReadByte());
         }
 
-        byte p = Desk.GetPlayerIndexBySiteId(banker);
-        byte t = Desk.GetPlayerIndexBySiteId(p0);
+        byte bankerIndex = Desk.GetPlayerIndexBySiteId(banker);
+        byte p0Index = Desk.GetPlayerIndexBySiteId(p0);
         // Only the client whose local player is banker (index 0) shuffles and starts the deal.
-        if (p == 0)
+        if (bankerIndex == 0)
         {
             // 打乱牌顺序
             if (peiPaiGroupSize > 0)
@@ -192,7 +192,7 @@ public class GameMsg : MonoBehaviour
                     peiPaiList[index1] = temp;
                 }
             }
-            GameRun.Self.G_Begin(t, diceNum, peiPaiList);
+            GameRun.Self.G_Begin(p0Index, diceNum, peiPaiList);
         }
     }
 

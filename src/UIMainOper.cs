@@ -51,13 +51,13 @@ public class UIMainOper : MonoBehaviour {
     {
         switch (stype)
         {
-            case ScreenType.Maybe_16x9:
-            case ScreenType.Maybe_5x3:
-            case ScreenType.Maybe_16x10:
-            case ScreenType.Maybe_3x2:
+            case ScreenType.Ratio_16x9:
+            case ScreenType.Ratio_5x3:
+            case ScreenType.Ratio_16x10:
+            case ScreenType.Ratio_3x2:
                 transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
                 break;
-            case ScreenType.Maybe_4x3:
+            case ScreenType.Ratio_4x3:
                 transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
                 break;
             default:

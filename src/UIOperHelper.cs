@@ -50,13 +50,13 @@ public class UIOperHelper : MonoBehaviour {
     {
         switch (stype)
         {
-            case ScreenType.Maybe_16x9:
-            case ScreenType.Maybe_5x3:
-            case ScreenType.Maybe_16x10:
-            case ScreenType.Maybe_3x2:
+            case ScreenType.Ratio_16x9:
+            case ScreenType.Ratio_5x3:
+            case ScreenType.Ratio_16x10:
+            case ScreenType.Ratio_3x2:
                 transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
                 break;
-            case ScreenType.Maybe_4x3:
+            case ScreenType.Ratio_4x3:
                 transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
                 break;
             default:
@@ -243,7 +243,7 @@ public class UIOperHelper : MonoBehaviour {
         List<OPERRet> ret = MJHelper.CurrOper;
         if (ret.Count > 0)
         {
-            List<int> pengidsx = new List<int>();
+            List<int> gangidxs = new List<int>();
             for (int i = 0; i < ret.Count; i++)
             {
                 if (ret[i].Oper == PaiOper.OPER_LAIZIG
@@ -252,17 +252,17 @@ public class UIOperHelper : MonoBehaviour {
                     || ret[i].Oper == PaiOper.OPER_PIZI
                     || ret[i].Oper == PaiOper.OPER_MGANG)
                 {
-                    pengidsx.Add(i);
+                    gangidxs.Add(i);
                 }
             }
-            if (pengidsx.Count > 1)
+            if (gangidxs.Count > 1)
             {
-                ShowOperSelect(pengidsx, false);
+                ShowOperSelect(gangidxs, false);
             }
-            else if (pengidsx.Count == 1)
+            else if (gangidxs.Count == 1)
             {
                 GameRun.Self.playerHandsPai.FindPaiHuanyuan();
-                GameMsg.Self.SendMsg_4_21(ret[pengidsx[0]].Oper, ret[pengidsx[0]].Pai);
+                GameMsg.Self.SendMsg_4_21(ret[gangidxs[0]].Oper, ret[gangidxs[0]].Pai);
                 Hide();
             }
         }
@@ -378,7 +378,7 @@ public class UIOperHelper : MonoBehaviour {
         List<OPERRet> ret = MJHelper.CurrOper;
         if (ret.Count > 0)
         {
-            List<int> pengidsx = new List<int>();
+            List<int> gangidxs = new List<int>();
             for (int i = 0; i < ret.Count; i++)
             {
                 if (ret[i].Oper == PaiOper.OPER_LAIZIG
@@ -387,12 +387,12 @@ public class UIOperHelper : MonoBehaviour {
                     || ret[i].Oper == PaiOper.OPER_PIZI
                     || ret[i].Oper == PaiOper.OPER_MGANG)
                 {
-                    pengidsx.Add(i);
+                    gangidxs.Add(i);
                 }
             }
-            if (pengidsx.Count == 1)
+            if (gangidxs.Count == 1)
             {
-                GameRun.Self.playerHandsPai.FindOperPaiChangecol(ret[pengidsx[0]].Pai, ret[pengidsx[0]].Oper, true);
+                GameRun.Self.playerHandsPai.FindOperPaiChangecol(ret[gangidxs[0]].Pai, ret[gangidxs[0]].Oper, true);
             }
         }
     }

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public enum ScreenType
 {
-    Maybe_4x3,
-    Maybe_3x2,
-    Maybe_16x10,
-    Maybe_5x3,
-    Maybe_16x9,
+    Ratio_4x3,
+    Ratio_3x2,
+    Ratio_16x10,
+    Ratio_5x3,
+    Ratio_16x9,
 }
 
 public delegate void InitScreen(ScreenType stype);

@@ -182,9 +182,6 @@ public class UISuanfen : PaiArr
     private Color32 blosedefen = new Color32(0x00, 0xca, 0xff, 0xff);  //得分-输家
     private Color32 elosedefen = new Color32(0x72, 0xca, 0xff, 0xff);
 
-    public UISuanfen()
-    {
-    }
     private static UISuanfen self = null;
     public static UISuanfen Self
     {
@@ -233,8 +230,8 @@ public class UISuanfen : PaiArr
                 string findTran = "uiFen" + j;
                 trans[j] = users[i].FindChild(findTran).GetComponent<Transform>();
                 aniItems[i].Add(trans[j]);
-                UILabel tmpBaoHu = aniItems[i][j].FindChild("Label0").GetComponent<UILabel>();
-                anilb0[i].Add(tmpBaoHu);
+                UILabel tmpLab0 = aniItems[i][j].FindChild("Label0").GetComponent<UILabel>();
+                anilb0[i].Add(tmpLab0);
 
                 UILabel tmpLab1 = aniItems[i][j].FindChild("Label1").GetComponent<UILabel>();
                 anilb1[i].Add(tmpLab1);
@@ -272,13 +269,13 @@ public class UISuanfen : PaiArr
     {
         switch (stype)
         {
-            case ScreenType.Maybe_16x9:
-            case ScreenType.Maybe_5x3:
-            case ScreenType.Maybe_16x10:
-            case ScreenType.Maybe_3x2:
+            case ScreenType.Ratio_16x9:
+            case ScreenType.Ratio_5x3:
+            case ScreenType.Ratio_16x10:
+            case ScreenType.Ratio_3x2:
                 Centertrans.localScale = new Vector3(0.9f, 0.9f, 0.9f);
                 break;
-            case ScreenType.Maybe_4x3:
+            case ScreenType.Ratio_4x3:
                 Centertrans.localScale = new Vector3(0.8f, 0.8f, 0.8f);
                 break;
             default:
@@ -619,11 +616,8 @@ public class UISuanfen : PaiArr
     /// Counts a label up from num1 to num2 one digit place at a time, putting Bstr in front of each
     /// shown value. Callers start several of these at once, one per player.
     /// </summary>
-    IEnumerator numberAni(UILabel lable, long num1, long num2, string Bstr, float time)
+    IEnumerator numberAni(UILabel label, long num1, long num2, string Bstr, float time)
     {
-        long beginNum = num1;
-        long endNum = num2;
-        string lable_bstr = Bstr;
         float maxNumTime = 0.4f;
         bool bPlayer = false;
         string str1 = num1.ToString();
@@ -727,7 +721,7 @@ public class UISuanfen : PaiArr
                     currlen--;
                     if (currlen <= -1)
                     {
-                        numStr = endNum.ToString();
+                        numStr = num2.ToString();
                         bPlayer = false;
                     }
                     else
@@ -751,7 +745,7 @@ public class UISuanfen : PaiArr
                 // numStr is empty only if bPlayer is false, and that case never reaches this line.
                 // Parsing to long drops the leading zeros left over from the padding.
                 long showNum = long.Parse(numStr);
-                lable.text = lable_bstr + showNum.ToString();
+                label.text = Bstr + showNum.ToString();
             }
 
             yield return 2;
@@ -785,11 +779,6 @@ public class UISuanfen : PaiArr
 public class UISysTime : MonoBehaviour
 {
     private UILabel lbTime;
-
-    public UISysTime()
-    {
-
-    }
 
     private void Start()
     {
